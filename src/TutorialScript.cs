@@ -26,6 +26,10 @@ public class TutorialScript : MonoBehaviour {
 
 			BuyTutorial();
 
+		} else if (tutorialNum == 1) {
+
+			InvokeRepeating ("CheckBuyTutorial", 0.4f, 0.4f);
+
 		}
 
 	}

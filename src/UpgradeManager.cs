@@ -63,6 +63,7 @@ public class UpgradeManager : MonoBehaviour
             {
                 click.maxKicks = Mathf.RoundToInt(click.maxKicks * 1.1f - 0.40f);
             }
+            PlayerPrefs.SetInt("ClickMax", click.maxKicks);
             if(click.maxKicks > 20)
             {
                 // Power is rebuilt as 12 plus 2 per level beyond 12, e.g. 15 becomes 18.
@@ -106,6 +107,8 @@ public class UpgradeManager : MonoBehaviour
         // credited.
         long temp = System.Convert.ToInt64(PlayerPrefs.GetString("sysStringSleep", currentDate.ToBinary().ToString()));
         System.DateTime oldDate = System.DateTime.FromBinary(temp);
+        // The time away is credited once: the next check counts from now.
+        PlayerPrefs.SetString("sysStringSleep", currentDate.ToBinary().ToString());
 
         System.TimeSpan difference = currentDate.Subtract(oldDate);
         // With no offline time bought, nothing is credited.
@@ -267,8 +270,8 @@ public class UpgradeManager : MonoBehaviour
     {
         if (amount != null)
         {
-            // int.Parse throws on empty or non-numeric text.
-            repeat = int.Parse(amount);
+            // Empty or non-numeric text counts as 0.
+            int.TryParse(amount, out repeat);
         }
 
         int price = 0;

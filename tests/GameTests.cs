@@ -117,6 +117,9 @@ public class GameTests
         Assert.Equal(vodka, click.vodka);
         Assert.Equal(popup != null, shop.uiPopup.activeSelf);
         Assert.Equal(popup, shop.vodkaWhileGone.text);
+        // The engine sends focus-gained on launch too: the same time away is not credited again.
+        shop.SendMessage("OnApplicationFocus", true);
+        Assert.Equal(vodka, click.vodka);
     }
 
     [Fact]
@@ -205,7 +208,8 @@ public class GameTests
         Assert.Equal(price, shop.costDisplay[0].text);
         shop.ChangeValue();
         Assert.Equal(spaceTrue ? "Cost: 1" : "Cost: 2", shop.costDisplay[0].text);
-        Assert.Throws<FormatException>(() => shop.GetInput(""));
+        shop.GetInput("");
+        Assert.Equal("Cost: 0", shop.costDisplay[0].text);
     }
 
     [Fact]
@@ -250,6 +254,15 @@ public class GameTests
         hints[3].SetActive(false);
         tutorial.OpenWorldTutorial();
         Assert.False(hints[3].activeSelf);
+    }
+
+    [Fact]
+    public void PurchaseHintShowsAfterARestartBeforeTheFirstVodka()
+    {
+        PlayerPrefs.SetInt("Tutorial", 1);
+        Start();
+        MonoBehaviour.PassTime(5.4f);
+        Assert.True(tutorial.tutorialList[1].activeSelf);
     }
 
     [Fact]
