@@ -75,7 +75,6 @@ public class UpgradeManager : MonoBehaviour
                 }
                 kickPowerDisplay.text = "POWER:   " + click.kickPerClick.ToString() + " P";
                 PlayerPrefs.SetInt("ClickPower", click.kickPerClick);
-                PlayerPrefs.SetInt("ClickMax", click.maxKicks);
                 PlayerPrefs.SetInt("After Update", 1);
             }
         }
