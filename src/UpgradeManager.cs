@@ -119,31 +119,31 @@ public class UpgradeManager : MonoBehaviour
                 // maxKicks 12 that is 43200 / 12 = 3600. Integer division drops the remainder.
                 int seconds = 3600 * sleepTime;
                 int clickAmount = Mathf.RoundToInt(seconds / ds.danceSpeed);
-                int war = clickAmount * click.kickPerClick;
-                int cancle = war / click.maxKicks;
+                int kicks = clickAmount * click.kickPerClick;
+                int vodkaEarned = kicks / click.maxKicks;
 
-                if (cancle > 0)
+                if (vodkaEarned > 0)
                 {
-                    click.vodka = cancle + click.vodka;
+                    click.vodka = vodkaEarned + click.vodka;
                     uiPopup.SetActive(true);
-                    vodkaWhileGone.text = cancle.ToString();
+                    vodkaWhileGone.text = vodkaEarned.ToString();
                 }
             }
             else
             {
                 float seconds = (float)difference.TotalSeconds;
                 int clickAmount = Mathf.RoundToInt(seconds / ds.danceSpeed);
-                int war = clickAmount * click.kickPerClick;
-                int cancle = war / click.maxKicks;
+                int kicks = clickAmount * click.kickPerClick;
+                int vodkaEarned = kicks / click.maxKicks;
 
-                if (cancle > 0)
+                if (vodkaEarned > 0)
                 {
-                    click.vodka = cancle + click.vodka;
+                    click.vodka = vodkaEarned + click.vodka;
                     // Gains of 100 or less are credited without the popup.
-                    if (cancle > 100)
+                    if (vodkaEarned > 100)
                     {
                         uiPopup.SetActive(true);
-                        vodkaWhileGone.text = CurrencyConverter.Instance.GetCurrencyIntoString(cancle);
+                        vodkaWhileGone.text = CurrencyConverter.Instance.GetCurrencyIntoString(vodkaEarned);
                     }
                 }
             }
