@@ -67,9 +67,9 @@ public class UpgradeManager : MonoBehaviour
             if(click.maxKicks > 20)
             {
                 // Power is rebuilt as 12 plus 2 per level beyond 12, e.g. 15 becomes 18.
-                int cheater = click.kickPerClick;
+                int oldPower = click.kickPerClick;
                 click.kickPerClick = 12;
-                for (var i = 0; i < cheater - 12; i++)
+                for (var i = 0; i < oldPower - 12; i++)
                 {
                     click.kickPerClick += 2;
                 }
